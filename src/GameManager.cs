@@ -126,8 +126,8 @@ public class GameManager : MonoBehaviour
 		SCORE =  0;
 		COINS=PlayerPrefs.GetInt("COINS");
 		// A stored 0 means on, so a missing SFX or MUSIC key (read as 0) leaves sound on.
-		OptionsMenuManager._sfx_state = PlayerPrefs.GetInt("SFX")==0? SFX.SFX_ON: SFX.SFX_OFF;
-		OptionsMenuManager._music_state = PlayerPrefs.GetInt("MUSIC")==0? MUSIC.MUSIC_ON: MUSIC.MUSIC_OFF;
+		OptionsMenuManager._sfx_state = PlayerPrefs.GetInt("SFX")==0? SFX.ON: SFX.OFF;
+		OptionsMenuManager._music_state = PlayerPrefs.GetInt("MUSIC")==0? MUSIC.ON: MUSIC.OFF;
 		
 		_object_list_style = new GUI3DManager.GUI3DStyle();
 		_object_list_style.alignment = TextAlignment.Center;
@@ -205,7 +205,7 @@ public class GameManager : MonoBehaviour
 		{
 			// INITIALIZE lasts one frame: music starts and the round moves on to RUNNING.
 			case GAME_STATE.INITIALIZE:
-			if(OptionsMenuManager._music_state == MUSIC.MUSIC_ON)
+			if(OptionsMenuManager._music_state == MUSIC.ON)
 			{
 				_bgm.Play();
 			}

@@ -1,0 +1,6 @@
+namespace GUI3DManager
+{
+	public class MaterialManager
+	{
+	}
+}
