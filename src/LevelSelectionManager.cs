@@ -388,10 +388,10 @@ public class LevelSelectionManager : MonoBehaviour {
         float dy;
 
         if (Input.GetMouseButtonUp(0)) {
-            touch_begin = Vector2.zero;
+            touch_begin = touch_end = Vector2.zero;
         }
         if (Input.GetMouseButtonDown(0)) {
-            touch_begin = new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+            touch_begin = touch_end = new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
         } else if (touch_begin != Vector2.zero) {
             touch_end = new Vector3(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
         }

@@ -21,6 +21,12 @@ public abstract class PlayerTest
 		Game.Setup(width, height, scene);
 	}
 
+	protected void Load(string scene)
+	{
+		Host.Load(scene);
+		Run("wait 0.1");
+	}
+
 	protected void Run(params string[] commands)
 	{
 		foreach (string command in commands) Game.Command(command);
