@@ -230,7 +230,7 @@ public class GameManager : MonoBehaviour
 		// so none of this repeats.
 		case GAME_STATE.GAMEOVER:
 			
-			
+			GameOverManager.GetInstance().gameObject.SetActiveRecursively(true);
 			InputManager.touch_counter = 0;
 			switch(this._evolution)
 			{

@@ -168,9 +168,9 @@ public static class Scenes
 		bg.AddComponent<MeshRenderer>().material = new Material();
 		bg.AddComponent<BG>().BG_Texture = blank();
 		Vector3[] quarters = { new Vector3(-512, 384), new Vector3(512, 384), new Vector3(512, -384), new Vector3(-512, -384) };
+		bg.transform.localScale = new Vector3(2048, 1536, 1);
 		for (int q = 0; q < 4; q++) child(bg, "" + (q + 1), origin + quarters[q]);
 		child(bg, "default", origin);
-		bg.transform.localScale = new Vector3(2048, 1536, 1);
 		bg.transform.parent = root.transform;
 
 		Camera camera = add<Camera>("LevelCamera");
