@@ -71,12 +71,14 @@ public class LevelTests : PlayerTest
 	}
 
 	[Fact]
-	public void The_level_is_stretched_to_a_wide_screen_so_each_quarter_fills_a_quarter_of_it()
+	public void The_level_background_gets_its_texture_and_is_stretched_so_each_quarter_fills_a_quarter_of_a_wide_screen()
 	{
 		Start("level_5b", null, 1280, 720);
 		Vector3 topRight = Camera.main.WorldToScreenPoint(Object("2").transform.position);
 		Assert.Equal(960f, topRight.x, 0);
 		Assert.Equal(540f, topRight.y, 0);
+		GameObject bg = Object("BG");
+		Assert.Same(bg.GetComponent<BG>().BG_Texture, bg.renderer.material.mainTexture);
 	}
 
 	[Fact]
