@@ -50,22 +50,14 @@ public class HUD : MonoBehaviour {
 		location_label_style.Font_Material = hud_font.material;
 
 		// Both buttons have colliders so that InputManager leaves taps on them alone.
-		_pause = new GUI3DButton("PAUSE", _hud_reader.get_position("ObjectsList/Object1"), style("Pause"), gameObject, true, true);
-		_hint = new GUI3DButton("HINT", _hud_reader.get_position("ObjectsList/Object2"), style("Hint"), gameObject, true, true);
+		_pause = new GUI3DButton("PAUSE", _hud_reader.get_position("ObjectsList/Object1"), new GUI3DStyle(hud_button_atlas, _button_atlas_reader, "Pause"), gameObject, true, true);
+		_hint = new GUI3DButton("HINT", _hud_reader.get_position("ObjectsList/Object2"), new GUI3DStyle(hud_button_atlas, _button_atlas_reader, "Hint"), gameObject, true, true);
 		_score_label = new GUI3DLabel("SCORE", _hud_reader.get_position("ObjectsList/Object3"), "0", location_label_style, 2, gameObject);
 		_coins_label = new GUI3DLabel("COINS", _hud_reader.get_position("ObjectsList/Object4"), "0", location_label_style, 2, gameObject);
 		_time_label = new GUI3DLabel("TIME", _hud_reader.get_position("ObjectsList/Object5"), "0", location_label_style, 2, gameObject);
 
 		PauseMenuManager.GetInstance().init();
 		GameOverManager.GetInstance().init();
-	}
-
-	private GUI3DStyle style(string name)
-	{
-		GUI3DStyle style = new GUI3DStyle();
-		style.normal_UV = new TextureMapper(hud_button_atlas, _button_atlas_reader.get_position("ObjectsList/" + name + "_off"));
-		style.active_UV = new TextureMapper(hud_button_atlas, _button_atlas_reader.get_position("ObjectsList/" + name + "_on"));
-		return style;
 	}
 
 	public void update()

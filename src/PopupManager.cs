@@ -49,14 +49,14 @@ public class PopupManager : MonoBehaviour {
 		_text_style.Font_Material = _font.material;
 
 		quit_obj = popup("QUIT", "DO YOU WANT TO QUIT?");
-		_yes = new GUI3DButton("YES", _popup_reader.get_position("ObjectsList/Object5"), style("Yes"), quit_obj);
-		_no = new GUI3DButton("NO", _popup_reader.get_position("ObjectsList/Object3"), style("No"), quit_obj);
+		_yes = new GUI3DButton("YES", _popup_reader.get_position("ObjectsList/Object5"), new GUI3DStyle(popup_atlas, _popup_atlas_reader, "Yes"), quit_obj);
+		_no = new GUI3DButton("NO", _popup_reader.get_position("ObjectsList/Object3"), new GUI3DStyle(popup_atlas, _popup_atlas_reader, "No"), quit_obj);
 
 		_interest_obj = popup("INTEREST", "STORY MODE IS COMING SOON");
-		_interest_ok = new GUI3DButton("OK", _popup_reader.get_position("ObjectsList/Object2"), style("Ok"), _interest_obj);
+		_interest_ok = new GUI3DButton("OK", _popup_reader.get_position("ObjectsList/Object2"), new GUI3DStyle(popup_atlas, _popup_atlas_reader, "Ok"), _interest_obj);
 
 		_congrates_obj = popup("CONGRATULATIONS", "CONGRATULATIONS! YOU HAVE PLAYED EVERY LEVEL");
-		_congrates_ok = new GUI3DButton("OK", _popup_reader.get_position("ObjectsList/Object2"), style("Ok"), _congrates_obj);
+		_congrates_ok = new GUI3DButton("OK", _popup_reader.get_position("ObjectsList/Object2"), new GUI3DStyle(popup_atlas, _popup_atlas_reader, "Ok"), _congrates_obj);
 
 		quit_obj.SetActiveRecursively(false);
 		_interest_obj.SetActiveRecursively(false);
@@ -72,14 +72,6 @@ public class PopupManager : MonoBehaviour {
 		text_size.height *= 0.3f;
 		new GUI3DLabel("POPUP_text", text_size, text, _text_style, 1f, popup_obj);
 		return popup_obj;
-	}
-
-	private GUI3DStyle style(string name)
-	{
-		GUI3DStyle style = new GUI3DStyle();
-		style.normal_UV = new TextureMapper(popup_atlas, _popup_atlas_reader.get_position("ObjectsList/" + name + "_off"));
-		style.active_UV = new TextureMapper(popup_atlas, _popup_atlas_reader.get_position("ObjectsList/" + name + "_on"));
-		return style;
 	}
 
 	public void quit_activate_object()

@@ -43,9 +43,9 @@ public class StoreManager : MonoBehaviour {
 		_store_reader = new XmlPositionReader(store_xml);
 		_atlas_reader = new XmlPositionReader(atlas_xml);
 		_bg = new GUI3DTexture("BG", _store_reader.get_position("ObjectsList/Object1"), new TextureMapper(bg_texture, new Rect(0f,0f,1f,1f)), gameObject);
-		_coins = new GUI3DButton("COINS_PACK", _store_reader.get_position("ObjectsList/Object2"), style("Coins_pack"), gameObject);
-		_remove_ads = new GUI3DButton("REMOVE_ADS", _store_reader.get_position("ObjectsList/Object3"), style("Remove_ads"), gameObject);
-		_close = new GUI3DButton("CLOSE", _store_reader.get_position("ObjectsList/Object4"), style("Close"), gameObject);
+		_coins = new GUI3DButton("COINS_PACK", _store_reader.get_position("ObjectsList/Object2"), new GUI3DStyle(atlas_texture, _atlas_reader, "Coins_pack"), gameObject);
+		_remove_ads = new GUI3DButton("REMOVE_ADS", _store_reader.get_position("ObjectsList/Object3"), new GUI3DStyle(atlas_texture, _atlas_reader, "Remove_ads"), gameObject);
+		_close = new GUI3DButton("CLOSE", _store_reader.get_position("ObjectsList/Object4"), new GUI3DStyle(atlas_texture, _atlas_reader, "Close"), gameObject);
 
 		_message_style = new GUI3DStyle();
 		_message_style.alignment = TextAlignment.Center;
@@ -54,14 +54,6 @@ public class StoreManager : MonoBehaviour {
 		_message_style.Font_Material = _font.material;
 		_message = new GUI3DLabel("MESSAGE", _store_reader.get_position("ObjectsList/Object5"), string.Empty, _message_style, 1f, gameObject);
 		gameObject.SetActiveRecursively(false);
-	}
-
-	private GUI3DStyle style(string name)
-	{
-		GUI3DStyle style = new GUI3DStyle();
-		style.normal_UV = new TextureMapper(atlas_texture, _atlas_reader.get_position("ObjectsList/" + name + "_off"));
-		style.active_UV = new TextureMapper(atlas_texture, _atlas_reader.get_position("ObjectsList/" + name + "_on"));
-		return style;
 	}
 
 	void Update()

@@ -43,9 +43,7 @@ public abstract class PlayerTest
 
 	protected static GameObject Object(string name)
 	{
-		GameObject found = null;
-		foreach (GameObject g in Host.Objects) if (g.active && g.name == name) found = g;
-		return found;
+		return Game.find(name);
 	}
 
 	protected static T Field<T>(object target, string name)

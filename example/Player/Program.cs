@@ -78,7 +78,7 @@ public static class Game
 	}
 
 	// NAME is an object's name, or the end of its path (POPUP/OK); the latest active one is taken.
-	static GameObject find(string name)
+	public static GameObject find(string name)
 	{
 		GameObject found = null;
 		foreach (GameObject g in Host.Objects)

@@ -54,13 +54,14 @@ public static class Scenes
 	static void login(bool fb)
 	{
 		gui();
+		TextAsset atlas = data("atlas.xml");
 		GameObject screen = new GameObject("Login");
 		dynamic login = fb ? (object)screen.AddComponent<FbLogin>() : screen.AddComponent<LoginManager>();
 		login._bg_texture = blank();
 		login._atlas = blank();
-		login._login_reader = data("atlas.xml");
+		login._login_reader = atlas;
 		login._popup_atlas = blank();
-		login._popup_atlas_xml = data("atlas.xml");
+		login._popup_atlas_xml = atlas;
 		login._popup_xml = data("popup.xml");
 		login._font = font();
 		add<FlurryManager>("Flurry").ANDROID_key = "flurry-android-key";
@@ -75,6 +76,7 @@ public static class Scenes
 	static void mainmenu()
 	{
 		gui();
+		TextAsset atlas = data("atlas.xml");
 		MainMenuManager menu = add<MainMenuManager>("MainMenu");
 		OptionsMenuManager options = add<OptionsMenuManager>("Options");
 		AchievementsManager achievements = add<AchievementsManager>("Achievements");
@@ -88,7 +90,7 @@ public static class Scenes
 		menu.Menu_atlas = blank();
 		menu.menu_circle = blank();
 		menu.position_xml = data("mainmenu.xml");
-		menu.atlas_xml = data("atlas.xml");
+		menu.atlas_xml = atlas;
 		menu.storymode = blank();
 		menu._options = options.gameObject;
 		menu._level_selection = levels.gameObject;
@@ -97,7 +99,7 @@ public static class Scenes
 		options.options_texture = blank();
 		options.options_atlas_texture = blank();
 		options.positions_xml = data("options.xml");
-		options.atlas_xml = data("atlas.xml");
+		options.atlas_xml = atlas;
 		options._alpha_layer = blank();
 		options.Achievements = achievements.gameObject;
 		options.Credits = credits.gameObject;
@@ -107,7 +109,7 @@ public static class Scenes
 		achievements.bg_texture = blank();
 		achievements.atlas_texture = blank();
 		achievements.achievements_xml = data("achievements.xml");
-		achievements.atlas_xml = data("atlas.xml");
+		achievements.atlas_xml = atlas;
 		achievements._font = font();
 		achievements.options = options.gameObject;
 		achievements.mainmenu = menu.gameObject;
@@ -125,7 +127,7 @@ public static class Scenes
 		levels._circle_bg = blank();
 		levels._circle_bg1 = blank();
 		levels._level_xml = data("levels.xml");
-		levels._level_atlas_xml = data("atlas.xml");
+		levels._level_atlas_xml = atlas;
 		levels._font = font();
 		levels._mainmenu = menu.gameObject;
 		levels._store = store.gameObject;
@@ -134,19 +136,19 @@ public static class Scenes
 		leaderboard.bg_texture = blank();
 		leaderboard.atlas_texture = blank();
 		leaderboard.leaderboard_xml = data("leaderboard.xml");
-		leaderboard.atlas_xml = data("atlas.xml");
+		leaderboard.atlas_xml = atlas;
 		leaderboard._font = font();
 		leaderboard.mainmenu = menu.gameObject;
 
 		store.bg_texture = blank();
 		store.atlas_texture = blank();
 		store.store_xml = data("store.xml");
-		store.atlas_xml = data("atlas.xml");
+		store.atlas_xml = atlas;
 		store._font = font();
 		store.coins_pack = 100;
 
 		popups.popup_atlas = blank();
-		popups.popup_atlas_xml = data("atlas.xml");
+		popups.popup_atlas_xml = atlas;
 		popups.popup_xml = data("popup.xml");
 		popups._font = font();
 	}
@@ -207,9 +209,10 @@ public static class Scenes
 				lists[q].Add(hidden);
 			}
 
+		TextAsset atlas = data("atlas.xml");
 		HUD hud = add<HUD>("HUD");
 		hud.hud_button_atlas = blank();
-		hud.buttons_atlas_xml = data("atlas.xml");
+		hud.buttons_atlas_xml = atlas;
 		hud.hud_xml = data("hud.xml");
 		hud.hud_font = font();
 		add<InputManager>("InputManager");
@@ -219,7 +222,7 @@ public static class Scenes
 		pause.atlas_options = blank();
 		pause._alpha_layer = blank();
 		pause.pause_xml = data("pause.xml");
-		pause.atlas_options_xml = data("atlas.xml");
+		pause.atlas_options_xml = atlas;
 
 		GameOverManager gameover = add<GameOverManager>("GameOver");
 		gameover.gameover_xml = data("gameover.xml");

@@ -10,5 +10,16 @@ namespace GUI3DManager
 		public Material Font_Material;
 		public TextAlignment alignment;
 		public TextAnchor anchor;
+
+		public GUI3DStyle()
+		{
+		}
+
+		/// <summary>A button style from the atlas regions name_off (normal) and name_on (active).</summary>
+		public GUI3DStyle(Texture atlas, XmlPositionReader atlas_reader, string name)
+		{
+			normal_UV = new TextureMapper(atlas, atlas_reader.get_position("ObjectsList/" + name + "_off"));
+			active_UV = new TextureMapper(atlas, atlas_reader.get_position("ObjectsList/" + name + "_on"));
+		}
 	}
 }
