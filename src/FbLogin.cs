@@ -224,8 +224,10 @@ public class FbLogin : MonoBehaviour  {
 		}
 		if(_login.button_click())
 		{
-			if(IsNetAvailable() && !loggedIn)
+			if(!IsNetAvailable())
 			{_nointernet_obj.SetActiveRecursively(true);}
+			else if(!loggedIn)
+			{FacebookLogin();}
 						
 		}
 		else if(_skip_button.button_click())

@@ -93,6 +93,8 @@ public class GameManager : MonoBehaviour
 		{
 			this._state = GAME_STATE.PAUSE;
 			PauseMenuManager.GetInstance().gameObject.SetActiveRecursively(true);	
+			PauseMenuManager.GetInstance().transform.localScale = Vector3.one;
+			PauseMenuManager.GetInstance().alpha_layer_scale_one();
 		}
 		
 	}

@@ -119,6 +119,7 @@ public class LevelSelectionManager : MonoBehaviour {
             _level_atlas, _level_atlas_reader.get_position("ObjectsList/Lvl_stars_fill"));
         _starset_mapper[2] = new GUI3DManager.TextureMapper(
             _level_atlas, _level_atlas_reader.get_position("ObjectsList/Lvl_stars_end_bg"));
+        PlayerPrefs.SetInt("PRIEST", 0);
         for (int i = 0; i < 5; ++i) {
             Level_style[i] = new GUI3DManager.GUI3DStyle();
             Level_style[i].normal_UV = new GUI3DManager.TextureMapper(
@@ -329,6 +330,7 @@ public class LevelSelectionManager : MonoBehaviour {
 
         if (Input.GetMouseButtonUp(0)) {
             arrow = false;
+            touch_begin = touch_end = Vector2.zero;
         }
         if (Input.GetKeyDown(KeyCode.Escape)) {
             _mainmenu.SetActiveRecursively(true);

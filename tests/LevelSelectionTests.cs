@@ -47,6 +47,14 @@ public class LevelSelectionTests : PlayerTest
 	}
 
 	[Fact]
+	public void The_page_stays_after_the_store_closes()
+	{
+		Start("MainMenu");
+		Run("click Trailer", "wait 0.5", "click PLUS", "click Store/CLOSE", "wait 1.5", "click LEVEL_2");
+		Assert.Equal("Loading", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void Back_and_Escape_return_to_the_main_menu_and_plus_opens_the_store_over_the_levels()
 	{
 		Start("MainMenu");

@@ -115,6 +115,25 @@ public class LevelTests : PlayerTest
 	}
 
 	[Fact]
+	public void App_pause_pauses_a_running_round_and_leaves_the_game_over_panel()
+	{
+		Start("level_2");
+		Run("wait 1", "app pause");
+		GameManager game = GameManager.GetInstance();
+		Assert.Equal(GAME_STATE.PAUSE, game._state);
+		int timer = game.Timer;
+		Run("wait 2", "app resume");
+		Assert.Equal(timer, game.Timer);
+		Run("click RESUME", "wait 1.5");
+		Assert.Equal(GAME_STATE.RUNNING, game._state);
+		Assert.True(game.Timer < timer);
+		game.Timer = 1;
+		Run("wait 1.5", "app pause");
+		Assert.Equal(GAME_STATE.GAMEEND, game._state);
+		Assert.Null(Object("PauseMenu"));
+	}
+
+	[Fact]
 	public void Time_running_out_loses_the_round_and_counts_APPRENTICE()
 	{
 		Start("level_5a");

@@ -49,12 +49,16 @@ public class LoginTests : PlayerTest
 	}
 
 	[Fact]
-	public void FbLogin_saves_the_user_and_reads_the_uid_of_the_JSON_answer()
+	public void FbLogin_LOGIN_saves_the_user_and_reads_the_uid_of_the_JSON_answer_and_offline_shows_the_popup()
 	{
 		Start("FbLogin", "Grace Hopper");
+		Run("net off", "click LOGIN");
+		Assert.Contains("\"NO INTERNET CONNECTION\"", Shown());
+		Run("click NO INTERNET/OK");
+		Assert.DoesNotContain("NO INTERNET", Shown());
+		Assert.Equal("", PlayerPrefs.GetString("FBID"));
+		Run("net on", "click LOGIN");
 		FbLogin login = FbLogin.fbLogin;
-		login.FacebookLogin();
-		Run("wait 0.1");
 		Assert.True(login.loggedIn);
 		Assert.Equal("Grace Hopper", PlayerPrefs.GetString("name"));
 		Assert.Equal("grace.hopper@example.com", PlayerPrefs.GetString("email"));

@@ -97,6 +97,21 @@ public class MainMenuTests : PlayerTest
 	}
 
 	[Fact]
+	public void Priest_counts_the_levels_at_full_stars_however_often_the_menu_loads()
+	{
+		Start("MainMenu");
+		PlayerPrefs.SetInt("LEVEL_1_START", 12000);
+		for (int i = 0; i < 6; i++) Load("MainMenu");
+		Assert.Equal(1, PlayerPrefs.GetInt("PRIEST"));
+		for (int i = 2; i <= 5; i++) PlayerPrefs.SetInt("LEVEL_" + i + "_START", 10000);
+		Load("MainMenu");
+		Run("click Options", "wait 1", "click ACHEIVEMENTS");
+		AchievementsManager achievements = AchievementsManager.GetInstance();
+		Rect active = achievements._atlas_reader.get_position("ObjectsList/Achievements_active");
+		Assert.Equal(active.x / 1024, Field<GUI3DTexture[]>(achievements, "_achievements_box")[4].uv.x);
+	}
+
+	[Fact]
 	public void Credits_list_headings_and_names_scroll_up_and_wrap()
 	{
 		Start("MainMenu");

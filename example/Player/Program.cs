@@ -28,7 +28,7 @@ public static class Game
 			try { Command(line); }
 			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
 			{
-				Host.print("usage: click NAME | swipe DX DY | key Escape | wait SECONDS | net on|off | show | prefs | quit");
+				Host.print("usage: click NAME | swipe DX DY | key Escape | wait SECONDS | net on|off | app pause|resume | show | prefs | quit");
 			}
 		}
 	}
@@ -64,6 +64,7 @@ public static class Game
 			case "net":
 				Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 				break;
+			case "app": Host.Pause(words[1] == "pause"); frames(2); break;
 			case "show": show(); break;
 			case "prefs": foreach (string p in PlayerPrefs.Lines()) Host.print(p); break;
 			case "quit": Host.quit = true; break;

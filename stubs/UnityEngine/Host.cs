@@ -1,5 +1,6 @@
 // Engine stand-in: the host side. Scenes are registered as builders; Frame runs Start, Update,
-// coroutines and Invoke, then destroys and loads at the end of the frame.
+// coroutines and Invoke, then destroys and loads at the end of the frame; Pause tells the scripts
+// that the app went to the background or came back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -72,6 +73,12 @@ namespace UnityEngine
 
         static bool live(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.active; }
 
+        // The app sent to the background (true) or brought back (false), between frames.
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in behaviours.FindAll(live)) call(b, "OnApplicationPause", paused);
+        }
+
         // An object activated during a frame updates from the next one.
         public static void Frame()
         {
@@ -130,14 +137,14 @@ namespace UnityEngine
 
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        static void call(MonoBehaviour b, string name)
+        static void call(MonoBehaviour b, string name, params object[] args)
         {
             string key = b.GetType().FullName + "." + name;
             MethodInfo m;
             if (!methods.TryGetValue(key, out m))
-                methods[key] = m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                methods[key] = m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Array.ConvertAll(args, a => a.GetType()), null);
             if (m == null) return;
-            try { m.Invoke(b, null); }
+            try { m.Invoke(b, args); }
             catch (TargetInvocationException e) { report(e.InnerException); }
         }
 
