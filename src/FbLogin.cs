@@ -179,7 +179,7 @@ public class FbLogin : MonoBehaviour  {
 	}
 	
 	private IEnumerator RegisterOrAuthenticate() {
-		WWW request = new WWW(urlPrefix + "userManager.php?action=authenticate&fbid=" + FBID+"&format=2");
+		WWW request = new WWW(urlPrefix + "userManager.php?action=authenticate&fbid=" + System.Uri.EscapeDataString(FBID)+"&format=2");
 		
 		yield return request;
 		
@@ -187,6 +187,8 @@ public class FbLogin : MonoBehaviour  {
 		
 		JSONObject authObj = new JSONObject(resultJson);
 		JSONObject uidObj = authObj.GetField("userdata");
+		if(uidObj == null)
+			yield break;
 		
 		isLoggedIn = true;
 		
@@ -203,7 +205,7 @@ public class FbLogin : MonoBehaviour  {
 	private void seperateData(Hashtable text) 
 	{
 		PlayerPrefs.SetString("name", text["name"].ToString());
-		PlayerPrefs.SetString("email", text["email"].ToString());
+		PlayerPrefs.SetString("email", text["email"] == null ? string.Empty : text["email"].ToString());
 		PlayerPrefs.SetString("FBID", text["id"].ToString());
 		FBID = PlayerPrefs.GetString("FBID");
 		StartCoroutine( RegisterOrAuthenticate() );
@@ -244,6 +246,13 @@ public class FbLogin : MonoBehaviour  {
 		
 	}
 	
+	void OnDestroy()
+	{
+		FacebookManager.customRequestReceivedEvent -= customRequestHandler;
+		FacebookManager.loginSucceededEvent -= loginSuccess;
+		FacebookManager.loginFailedEvent -= LoginFail;
+	}
+
 	void OnApplicationQuit() 
 	{
 		ResetInstance();

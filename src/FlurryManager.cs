@@ -6,7 +6,7 @@ public class FlurryManager : MonoBehaviour {
 	
 	void Start () {
 		DontDestroyOnLoad(this);
-		FlurryAgent.Instance.setUserID(ANDROID_key);
+		FlurryAgent.Instance.onStartSession(ANDROID_key);
 	}
 	
 	void Update () {

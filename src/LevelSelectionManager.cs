@@ -410,6 +410,7 @@ public class LevelSelectionManager : MonoBehaviour {
                     return ("LEFT");
                 }
             } else {
+                touch_begin = touch_end = Vector2.zero;
                 if (Mathf.Abs(dx) < Mathf.Abs(dy)) {
                     if (dy > 0)
                         return ("UP");

@@ -108,6 +108,12 @@ public class LoginManager : MonoBehaviour
         Application.runInBackground = true;
     }
 
+    void OnDestroy()
+    {
+        FacebookManager.loginSucceededEvent -= request;
+        FacebookManager.customRequestReceivedEvent -= getName;
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -137,6 +143,7 @@ public class LoginManager : MonoBehaviour
         }
         if (_dataSent && _register.isDone)
         {
+            _dataSent = false;
             readUID(_register.text);
         }
     }
@@ -160,7 +167,7 @@ public class LoginManager : MonoBehaviour
 
     void sendData()
     {
-        _register = new WWW("http://scores.example/board/userManager.php?action=authenticate&fbid=" + _fbid + "&auth=" + _token);
+        _register = new WWW("http://scores.example/board/userManager.php?action=authenticate&fbid=" + System.Uri.EscapeDataString(_fbid) + "&auth=" + System.Uri.EscapeDataString(_token));
         _dataSent = true;
     }
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -64,6 +65,10 @@ public class LoginTests : PlayerTest
 		Assert.Equal("grace.hopper@example.com", PlayerPrefs.GetString("email"));
 		Assert.Equal(PlayerPrefs.GetString("FBID"), FbLogin.FBID);
 		Assert.Matches("^[0-9]+$", Field<string>(login, "uid"));
+		login.customRequestHandler(new Hashtable { { "id", "42" }, { "name", "No Mail" } });
+		Run("wait 0.1");
+		Assert.Equal("42", PlayerPrefs.GetString("FBID"));
+		Assert.Equal("", PlayerPrefs.GetString("email"));
 	}
 
 	[Fact]
@@ -75,10 +80,10 @@ public class LoginTests : PlayerTest
 	}
 
 	[Fact]
-	public void FlurryManager_sets_the_user_id_and_lives_across_scene_loads()
+	public void FlurryManager_starts_the_session_with_its_key_and_lives_across_scene_loads()
 	{
 		Start("Login");
-		Assert.Contains("Flurry: user id flurry-android-key", output.ToString());
+		Assert.Contains("Flurry: session started with key flurry-android-key", output.ToString());
 		Run("click SKIP", "wait 1.2");
 		Assert.Contains("  Flurry", Shown());
 	}

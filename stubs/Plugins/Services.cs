@@ -31,6 +31,6 @@ public static class HZInterstitialAd
 public class FlurryAgent
 {
     public static readonly FlurryAgent Instance = new FlurryAgent();
-    public void setUserID(string userId) { Debug.Log("Flurry: user id " + userId); }
+    public void onStartSession(string apiKey) { Debug.Log("Flurry: session started with key " + apiKey); }
     public void logEvent(string eventName) { Debug.Log("Flurry: event " + eventName); }
 }

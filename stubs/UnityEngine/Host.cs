@@ -1,6 +1,6 @@
 // Engine stand-in: the host side. Scenes are registered as builders; Frame runs Start, Update,
-// coroutines and Invoke, then destroys and loads at the end of the frame; Pause tells the scripts
-// that the app went to the background or came back.
+// coroutines and Invoke, then destroys (calling OnDestroy) and loads at the end of the frame; Pause
+// tells the scripts that the app went to the background or came back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -110,7 +110,7 @@ namespace UnityEngine
                     Component c = (Component)o;
                     c.destroyed = true;
                     c.gameObject.components.Remove(c);
-                    behaviours.Remove(c as MonoBehaviour);
+                    if (behaviours.Remove(c as MonoBehaviour)) call((MonoBehaviour)c, "OnDestroy");
                 }
             }
             destroyQueue.Clear();
@@ -129,7 +129,7 @@ namespace UnityEngine
         {
             if (g.destroyed) return;
             g.destroyed = true;
-            foreach (Component c in g.components) { c.destroyed = true; behaviours.Remove(c as MonoBehaviour); }
+            foreach (Component c in g.components) { c.destroyed = true; if (behaviours.Remove(c as MonoBehaviour)) call((MonoBehaviour)c, "OnDestroy"); }
             objects.Remove(g);
             foreach (Transform child in g.transform.children.ToArray()) destroy(child.gameObject);
             if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
