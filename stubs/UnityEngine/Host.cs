@@ -108,9 +108,8 @@ namespace UnityEngine
                 else if (!o.destroyed)
                 {
                     Component c = (Component)o;
-                    c.destroyed = true;
                     c.gameObject.components.Remove(c);
-                    if (behaviours.Remove(c as MonoBehaviour)) call((MonoBehaviour)c, "OnDestroy");
+                    destroy(c);
                 }
             }
             destroyQueue.Clear();
@@ -129,10 +128,16 @@ namespace UnityEngine
         {
             if (g.destroyed) return;
             g.destroyed = true;
-            foreach (Component c in g.components) { c.destroyed = true; if (behaviours.Remove(c as MonoBehaviour)) call((MonoBehaviour)c, "OnDestroy"); }
+            foreach (Component c in g.components) destroy(c);
             objects.Remove(g);
             foreach (Transform child in g.transform.children.ToArray()) destroy(child.gameObject);
             if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
+        }
+
+        static void destroy(Component c)
+        {
+            c.destroyed = true;
+            if (behaviours.Remove(c as MonoBehaviour)) call((MonoBehaviour)c, "OnDestroy");
         }
 
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
