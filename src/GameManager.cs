@@ -66,8 +66,6 @@ public class GameManager : MonoBehaviour
 			_gameManager=this;
 		}
 		
-		float aspect = (float) Screen.width / Screen.height;
-		
 		// A width of 1024 or more counts as a big device. The else-if always holds when the first
 		// test fails, so _device is always set here, before Start reads it.
 		if(Screen.width>=1024){
@@ -75,13 +73,13 @@ public class GameManager : MonoBehaviour
 			_main_camera.orthographicSize = big_device_orthosize;
 			// Needs Top_left to hold at least one object whose parent carries LevelScaling; an
 			// empty list throws here.
-			Top_left[0].gameObject.gameObject.transform.parent.gameObject.GetComponent<LevelScaling>().level_scaling1();
+			Top_left[0].transform.parent.GetComponent<LevelScaling>().level_scaling_big_devices();
 		}
 		else if(Screen.width<1024)
 		{
 			_device =GAME_PLAY_TYPE.SMALL_DEVICES;
 			_main_camera.orthographicSize = small_device_orthosize;
-				Top_left[0].gameObject.gameObject.transform.parent.gameObject.GetComponent<LevelScaling>().level_scaling();
+				Top_left[0].transform.parent.GetComponent<LevelScaling>().level_scaling();
 		}
 	}
 	
@@ -259,15 +257,15 @@ public class GameManager : MonoBehaviour
 			// EXPLORER, Adventurer and Journeyman all grow by the same found-object count whether
 			// the round was won or lost.
 			int exp = PlayerPrefs.GetInt("EXPLORER");
-			exp += InputManager.identified_objects_count1 ;
+			exp += InputManager.total_identified_objects_count ;
 			PlayerPrefs.SetInt("EXPLORER",exp);
 			
 			int adv = PlayerPrefs.GetInt("Adventurer");
-			adv += InputManager.identified_objects_count1 ;
+			adv += InputManager.total_identified_objects_count ;
 			PlayerPrefs.SetInt("Adventurer",adv);
 			
 			int jou = PlayerPrefs.GetInt("Journeyman");
-			jou += InputManager.identified_objects_count1 ;
+			jou += InputManager.total_identified_objects_count ;
 			PlayerPrefs.SetInt("Journeyman",jou);
 			
 			PlayerPrefs.SetInt("COINS",COINS);
@@ -275,7 +273,7 @@ public class GameManager : MonoBehaviour
 			PlayerPrefs.Save();
 			
 			InputManager.identified_objects_count = 0;
-			InputManager.identified_objects_count1 = 0;
+			InputManager.total_identified_objects_count = 0;
 			// The interstitial is skipped only when REMOVEADS holds exactly "YES".
 			if(PlayerPrefs.GetString("REMOVEADS")!="YES")
 			{
@@ -297,7 +295,7 @@ public class GameManager : MonoBehaviour
 		
 		// Roughly 30% give 2, 35% give 3 and 35% give 1. Values 300 and 650 match no range and
 		// also return 2.
-		int temp = UnityEngine.Random.Range(1, 1000);;
+		int temp = UnityEngine.Random.Range(1, 1000);
 		if(temp > 0 && temp <300)
 		{
 			return 2;
@@ -443,9 +441,6 @@ public class GameManager : MonoBehaviour
 	private Vector3 label_setting(int index,string name){
 	
 		_objects_list[index] = new GUI3DManager.GUI3DLabel("OBJECT_"+index,_objects_list_rect[index],name,_object_list_style,2,GUI3DSettings.GetInstance().GUICamera.gameObject);	
-		
-		Vector3 dff;
-		dff= GUI3DSettings.GetInstance().GUICamera.WorldToScreenPoint(_objects_list[index].worldposition);
 		return _objects_list[index].worldposition;
 	}
 	

@@ -7,7 +7,7 @@ using UnityEngine;
 public class InputManager : MonoBehaviour {
 
 	public static int identified_objects_count;
-	public static int identified_objects_count1;
+	public static int total_identified_objects_count;
 	public static int touch_counter;
 
 	private static InputManager _input = null;
@@ -28,7 +28,7 @@ public class InputManager : MonoBehaviour {
 	public void start()
 	{
 		touch_counter = 0;
-		identified_objects_count1 = 0;
+		total_identified_objects_count = 0;
 	}
 
 	public void update()
@@ -53,7 +53,7 @@ public class InputManager : MonoBehaviour {
 			Destroy(game._objects_list[hidden.lable_index]._object);
 			Destroy(hidden.gameObject);
 			identified_objects_count++;
-			identified_objects_count1++;
+			total_identified_objects_count++;
 		}
 		else if(sfx)
 		{

@@ -16,7 +16,7 @@ public class LevelScaling : MonoBehaviour {
 	}
 
 	// Big devices: the camera shows the whole level.
-	public void level_scaling1()
+	public void level_scaling_big_devices()
 	{
 		stretch(1f);
 	}
