@@ -26,10 +26,10 @@ public class AchievementsManager : MonoBehaviour {
 	private GUI3DButton back;
 
 	private GUI3DStyle _label_style;
-	private GUI3DLabel[] _achievemnts_label = new GUI3DLabel[5];
-	private GUI3DLabel[] _achievemnts_label1 = new GUI3DLabel[5];
+	private GUI3DLabel[] _achievements_name_label = new GUI3DLabel[5];
+	private GUI3DLabel[] _achievements_description_label = new GUI3DLabel[5];
 
-	private string[] acheivement_names = new string[5];
+	private string[] achievement_names = new string[5];
 
 	private int[] active = new int[5];
 
@@ -79,11 +79,11 @@ public class AchievementsManager : MonoBehaviour {
 		_label_style.Font_Material = _font.material;
 		Rect name = new Rect(250f,181f,85f,20f),description = new Rect(250f,211f,172f,20f) ;
 
-		acheivement_names[0] = "Explorer$Find 300 objects";
-		acheivement_names[1] = "Adventurer$Find 100 objects";
-		acheivement_names[2] = "Journeyman$Find 10 objects";
-		acheivement_names[3] = "Apprentice$Lose 10 times";
-		acheivement_names[4] = "Priest$Finish all levels with 3 stars";
+		achievement_names[0] = "Explorer$Find 300 objects";
+		achievement_names[1] = "Adventurer$Find 100 objects";
+		achievement_names[2] = "Journeyman$Find 10 objects";
+		achievement_names[3] = "Apprentice$Lose 10 times";
+		achievement_names[4] = "Priest$Finish all levels with 3 stars";
 
 		active[0] = (PlayerPrefs.GetInt("EXPLORER")>=300)?1:0;
 		active[1] = (PlayerPrefs.GetInt("Adventurer")>=100)?1:0;
@@ -92,10 +92,10 @@ public class AchievementsManager : MonoBehaviour {
 		active[4] = (PlayerPrefs.GetInt("PRIEST")>=5)?1:0;
 		for(int i =0; i<5; i++)
 		{
-			string[] achv = acheivement_names[i].ToString().Split('$');
+			string[] achv = achievement_names[i].ToString().Split('$');
 			_achievements_box[i] = new GUI3DTexture("BOX"+(i+1), _achievements_reader.get_position("ObjectsList/Object"+(i+2)), _achievements_box_mapper[active[i]],gameObject);
-			_achievemnts_label[i] = new GUI3DLabel("NAME",name, achv[0], _label_style, 1f,_achievements_box[i]._object);
-			_achievemnts_label1[i] = new GUI3DLabel("DESCRIPTION",description, achv[1], _label_style, 1f,_achievements_box[i]._object);
+			_achievements_name_label[i] = new GUI3DLabel("NAME",name, achv[0], _label_style, 1f,_achievements_box[i]._object);
+			_achievements_description_label[i] = new GUI3DLabel("DESCRIPTION",description, achv[1], _label_style, 1f,_achievements_box[i]._object);
 			name.y+=113;
 			description.y+=113;
 		}

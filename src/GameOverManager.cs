@@ -153,8 +153,8 @@ public class GameOverManager : MonoBehaviour
 				// each (1 to 499 of 1 to 999), so it may load the other variant.
 				if(name.Contains("Level1_1v2") || name.Contains("Level2_1v2"))
 				{
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 						Application.LoadLevel("Level1_1v2");
 					}
@@ -165,8 +165,8 @@ public class GameOverManager : MonoBehaviour
 				}
 				else if(name.Contains("level_2"))
 				{
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 					Application.LoadLevel("level_2");
 					}
@@ -177,8 +177,8 @@ public class GameOverManager : MonoBehaviour
 				}
 				else if(name.Contains("level_3")){
 
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 
 						Application.LoadLevel("level_3a");	
@@ -190,8 +190,8 @@ public class GameOverManager : MonoBehaviour
 				
 				}
 				else if(name.Contains("level_4")){
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 
 						Application.LoadLevel("level_4a");	
@@ -205,8 +205,8 @@ public class GameOverManager : MonoBehaviour
 				else if(name.Contains("level_5")){
 
 
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 
 						Application.LoadLevel("level_5a");	
@@ -226,8 +226,8 @@ public class GameOverManager : MonoBehaviour
 	
 				if(name.Contains("Level1_1v2") || name.Contains("Level2_1v2"))
 				{
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 						Application.LoadLevel("level_2");
 					}
@@ -239,8 +239,8 @@ public class GameOverManager : MonoBehaviour
 				}
 				else if(name.Contains("level_2"))
 				{
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 					Application.LoadLevel("level_3a");
 					}
@@ -251,8 +251,8 @@ public class GameOverManager : MonoBehaviour
 				}
 				else if(name.Contains("level_3")){
 					
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 
 						Application.LoadLevel("level_4a");	
@@ -265,8 +265,8 @@ public class GameOverManager : MonoBehaviour
 				}
 				else if(name.Contains("level_4")){
 					
-					int  ab= UnityEngine.Random.Range(1,1000);
-					if(ab < 500)
+					int  rand= UnityEngine.Random.Range(1,1000);
+					if(rand < 500)
 					{
 
 						Application.LoadLevel("level_5a");	

@@ -358,18 +358,18 @@ public class LevelSelectionManager : MonoBehaviour {
         }
     }
 
-    void set_stars(GameObject _obj1, GameObject _obj2, GameObject _obj3, int starts) {
-        if (starts == 0)
+    void set_stars(GameObject _obj1, GameObject _obj2, GameObject _obj3, int stars) {
+        if (stars == 0)
             return;
-        else if (starts == 1) {
+        else if (stars == 1) {
             _obj1.GetComponent<MeshRenderer>().enabled = true;
             _obj2.GetComponent<MeshRenderer>().enabled = false;
             _obj3.GetComponent<MeshRenderer>().enabled = false;
-        } else if (starts == 2) {
+        } else if (stars == 2) {
             _obj1.GetComponent<MeshRenderer>().enabled = true;
             _obj2.GetComponent<MeshRenderer>().enabled = true;
             _obj3.GetComponent<MeshRenderer>().enabled = false;
-        } else if (starts == 3) {
+        } else if (stars == 3) {
             _obj1.GetComponent<MeshRenderer>().enabled = true;
             _obj2.GetComponent<MeshRenderer>().enabled = true;
             _obj3.GetComponent<MeshRenderer>().enabled = true;

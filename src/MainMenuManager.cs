@@ -41,7 +41,7 @@ public class MainMenuManager : MonoBehaviour {
     private GUI3DButton Trailer;
     private GUI3DStyle Trailer_style;
     private GUI3DTexture Story_mode;
-    private TextureMapper story_mode_style;
+    private TextureMapper story_mode_mapper;
 
     private GUI3DButton Lock;
     private GUI3DStyle Lock_style;
@@ -91,14 +91,14 @@ public class MainMenuManager : MonoBehaviour {
     	Trailer_style.active_UV = new TextureMapper(Menu_atlas, _atlas_reader.get_position("ObjectsList/Trailer_on"));
         Trailer = new GUI3DButton("Trailer", _position_reader.get_position("ObjectsList/Object3"), Trailer_style, gameObject);
 
-        story_mode_style = new TextureMapper(storymode, new Rect(0, 0, 1, 1));
-        Rect sotrymode_possition = _position_reader.get_position("ObjectsList/Object4");
+        story_mode_mapper = new TextureMapper(storymode, new Rect(0, 0, 1, 1));
+        Rect storymode_position = _position_reader.get_position("ObjectsList/Object4");
         // The story mode image is shifted up 34 units and given a fixed 391x121 size instead of
         // the size read from the position XML.
-        sotrymode_possition.y -= 34;
-        sotrymode_possition.width = 391;
-        sotrymode_possition.height = 121;
-        Story_mode = new GUI3DTexture("Story_mode", sotrymode_possition, story_mode_style, gameObject);
+        storymode_position.y -= 34;
+        storymode_position.width = 391;
+        storymode_position.height = 121;
+        Story_mode = new GUI3DTexture("Story_mode", storymode_position, story_mode_mapper, gameObject);
 
         Interested_in_style = new GUI3DStyle();
         Interested_in_style.normal_UV = new TextureMapper(Menu_atlas, _atlas_reader.get_position("ObjectsList/Tapheretoshare_off"));

@@ -51,16 +51,16 @@ public class OptionsMenuManager : MonoBehaviour {
     private GUI3DStyle _music_style_off;
     private GUI3DStyle _music_style_on;
 
-    private GUI3DButton _acheviements;
-    private GUI3DStyle _acheviements_style;
+    private GUI3DButton _achievements;
+    private GUI3DStyle _achievements_style;
 
     private GUI3DButton _credits;
     private GUI3DStyle _credits_style;
 
     private GUI3DButton _facebook;
-    private GUI3DButton _tweeter;
+    private GUI3DButton _twitter;
     private GUI3DStyle _facebook_style;
-    private GUI3DStyle _tweeter_style;
+    private GUI3DStyle _twitter_style;
 
     public GUI3DButton _close;
     public GUI3DStyle _close_style;
@@ -132,11 +132,11 @@ public class OptionsMenuManager : MonoBehaviour {
 
         _music = new GUI3DButton("MUSIC", _position_reader.get_position("ObjectsList/Object4"), (_music_state == MUSIC.OFF) ? _music_style_off: _music_style_on, (int)_music_state, gameObject);
         
-        _acheviements_style = new GUI3DStyle();
-        _acheviements_style.normal_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/Achievements_off"));
-        _acheviements_style.active_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/Achievements_on"));
+        _achievements_style = new GUI3DStyle();
+        _achievements_style.normal_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/Achievements_off"));
+        _achievements_style.active_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/Achievements_on"));
 
-        _acheviements = new GUI3DButton("ACHEIVEMENTS", _position_reader.get_position("ObjectsList/Object5"), _acheviements_style, gameObject);
+        _achievements = new GUI3DButton("ACHEIVEMENTS", _position_reader.get_position("ObjectsList/Object5"), _achievements_style, gameObject);
         
         _credits_style = new GUI3DStyle();
         _credits_style.normal_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/Credits_off"));
@@ -151,11 +151,11 @@ public class OptionsMenuManager : MonoBehaviour {
         _facebook = new GUI3DButton("FACEBOOK", _position_reader.get_position("ObjectsList/Object7"), _facebook_style, gameObject);
 
 
-             _tweeter_style = new GUI3DStyle();
-        _tweeter_style.normal_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/twiiter"));
-        _tweeter_style.active_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/twiiter_on"));
+             _twitter_style = new GUI3DStyle();
+        _twitter_style.normal_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/twiiter"));
+        _twitter_style.active_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/twiiter_on"));
 
-        _tweeter = new GUI3DButton("TWEETER", _position_reader.get_position("ObjectsList/Object8"), _tweeter_style, gameObject);
+        _twitter = new GUI3DButton("TWEETER", _position_reader.get_position("ObjectsList/Object8"), _twitter_style, gameObject);
        
         _close_style = new GUI3DStyle();
         _close_style.normal_UV = new TextureMapper(options_atlas_texture, _atlas_reader.get_position("ObjectsList/Close_off"));
@@ -208,7 +208,7 @@ public class OptionsMenuManager : MonoBehaviour {
                 }
                 PlayerPrefs.Save();
             } 
-        else if (_acheviements.button_click())
+        else if (_achievements.button_click())
         {
             // Achievements and credits replace both the main menu and this screen, not just
             // overlay them.
@@ -226,7 +226,7 @@ public class OptionsMenuManager : MonoBehaviour {
         {
             SocialInteractionManager.PostToFaceBook();
         }
-            else if (_tweeter.button_click())
+            else if (_twitter.button_click())
             {
                SocialInteractionManager.PostToTwitter();
             }
