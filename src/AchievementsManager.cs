@@ -92,7 +92,7 @@ public class AchievementsManager : MonoBehaviour {
 		active[4] = (PlayerPrefs.GetInt("PRIEST")>=5)?1:0;
 		for(int i =0; i<5; i++)
 		{
-			string[] achv = achievement_names[i].ToString().Split('$');
+			string[] achv = achievement_names[i].Split('$');
 			_achievements_box[i] = new GUI3DTexture("BOX"+(i+1), _achievements_reader.get_position("ObjectsList/Object"+(i+2)), _achievements_box_mapper[active[i]],gameObject);
 			_achievements_name_label[i] = new GUI3DLabel("NAME",name, achv[0], _label_style, 1f,_achievements_box[i]._object);
 			_achievements_description_label[i] = new GUI3DLabel("DESCRIPTION",description, achv[1], _label_style, 1f,_achievements_box[i]._object);

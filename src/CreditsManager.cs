@@ -125,7 +125,7 @@ public class CreditsManager : MonoBehaviour {
 		GUI3DSettings.GetInstance().GUI_layer_name = "credits";
 		for(int i=0;i<credits_label.Length;i++)
 		{
-			string data = credits_array[i].ToString();
+			string data = credits_array[i];
 			if(data.Contains("#"))
 			{
 				label_size.y+=70;

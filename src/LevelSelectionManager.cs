@@ -149,7 +149,7 @@ public class LevelSelectionManager : MonoBehaviour {
             fill_width = _stars_fill_obj[i]._object.transform.localScale.x;
             Vector3 scale = _stars_fill_obj[i]._object.transform.localScale;
             float amount = PlayerPrefs.GetInt("LEVEL_" + (i + 1) + "_START");
-            amount = (float)amount / 10000;
+            amount = amount / 10000;
             amount = Mathf.Clamp(amount, 0, 1);
             Debug.Log(amount);
             if (amount >= 0.95f)
@@ -341,8 +341,7 @@ public class LevelSelectionManager : MonoBehaviour {
         level_objects.transform.position = Vector3.Lerp(
             level_objects.transform.position, scroll_position[scroll], Time.deltaTime * scroll_speed);
         if (Vector3.Distance(level_objects.transform.position, scroll_position[scroll]) < 1f) {
-            string swip_ges = string.Empty;
-            swip_ges = get_swip_gesture(60f);
+            string swip_ges = get_swip_gesture(60f);
             switch (swip_ges) {
                 case "LEFT":
                     if (scroll > 0)

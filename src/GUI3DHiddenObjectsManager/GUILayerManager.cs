@@ -9,8 +9,8 @@ namespace GUI3DHiddenObjectsManager
 		public static Rect resolution(Rect Actual_rect)
 		{
 			Rect reso_rect = new Rect();
-			float scalex = (float)Screen.width / GUI3DSettings.GetInstance().DESIGN_WIDTH;
-			float scaley = (float)Screen.height / GUI3DSettings.GetInstance().DESIGN_HEIGHT;
+			float scalex = Screen.width / GUI3DSettings.GetInstance().DESIGN_WIDTH;
+			float scaley = Screen.height / GUI3DSettings.GetInstance().DESIGN_HEIGHT;
 			reso_rect.width = Actual_rect.width*scalex;
 			reso_rect.height = Actual_rect.height*scaley;
 			reso_rect.x = Actual_rect.x*scalex;
