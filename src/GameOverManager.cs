@@ -280,8 +280,8 @@ public class GameOverManager : MonoBehaviour
 				{
 
 					// CONGRATES is set only when every level total is nonzero. It is written as
-					// "ON" while the check looks for "YES", so this runs again on each later
-					// finish.
+					// "ON"; the main menu shows the popup for "ON" and then stores "YES", so it
+					// shows once.
 					if(get_played_details() && PlayerPrefs.GetString("CONGRATES") != "YES" )
 					{
 						PlayerPrefs.SetString("CONGRATES","ON");

@@ -93,15 +93,13 @@ public class PauseMenuManager : MonoBehaviour {
         _pause_bg = new GUI3DTexture("PAUSE_BG", _pause_reader.get_position("ObjectsList/Object1"), _pause_bg_mapper, gameObject);
 
         _pause_header_mapper = new TextureMapper(atlas_pause, atlas_pause_reader.get_position("ObjectsList/Pause_Heading"));
-        // This overwrites _pause_bg. The header and background widgets both exist, but only the
-        // header stays referenced.
-        _pause_bg = new GUI3DTexture("PAUSE_HEADER", _pause_reader.get_position("ObjectsList/Object2"), _pause_header_mapper, gameObject);
+        _pause_header = new GUI3DTexture("PAUSE_HEADER", _pause_reader.get_position("ObjectsList/Object2"), _pause_header_mapper, gameObject);
 
         _coins_bg_mapper = new TextureMapper(atlas_pause, atlas_pause_reader.get_position("ObjectsList/Coins_bg"));
         _coins_bg = new GUI3DTexture("COINS_BG", _pause_reader.get_position("ObjectsList/Object7"), _coins_bg_mapper, gameObject);
 
         _coin_mapper = new TextureMapper(atlas_pause, atlas_pause_reader.get_position("ObjectsList/Coin"));
-        _coins_bg = new GUI3DTexture("COIN", _pause_reader.get_position("ObjectsList/Object9"), _coin_mapper, gameObject);
+        _coin = new GUI3DTexture("COIN", _pause_reader.get_position("ObjectsList/Object9"), _coin_mapper, gameObject);
 
         // Starts at "0". Update rewrites it from GameManager.COINS every frame.
         _coins_label = new GUI3DLabel("COINS", _pause_reader.get_position("ObjectsList/Object8"), "0", HUD.GetInstance().location_label_style, 2, gameObject);
