@@ -106,7 +106,7 @@ public class CreditsManager : MonoBehaviour {
 		Vector3 position = credits_list_obj.transform.position;
 		position.y = 3400;
 		credits_list_obj.transform.position = position;
-		string allcredits = creditslist.ToString();
+		string allcredits = text.ToString();
 		credits_array = allcredits.Split (';');
 		credits_label = new GUI3DLabel[credits_array.Length];
 		

@@ -202,11 +202,11 @@ public class FbLogin : MonoBehaviour  {
 		seperateData(output);	
 	}
 	
-	private void seperateData(Hashtable text) 
+	private void seperateData(Hashtable user) 
 	{
-		PlayerPrefs.SetString("name", text["name"].ToString());
-		PlayerPrefs.SetString("email", text["email"] == null ? string.Empty : text["email"].ToString());
-		PlayerPrefs.SetString("FBID", text["id"].ToString());
+		PlayerPrefs.SetString("name", user["name"].ToString());
+		PlayerPrefs.SetString("email", user["email"] == null ? string.Empty : user["email"].ToString());
+		PlayerPrefs.SetString("FBID", user["id"].ToString());
 		FBID = PlayerPrefs.GetString("FBID");
 		StartCoroutine( RegisterOrAuthenticate() );
 

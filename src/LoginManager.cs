@@ -159,9 +159,9 @@ public class LoginManager : MonoBehaviour
 
     void getName(object val)
     {
-        System.Collections.Hashtable temp = (System.Collections.Hashtable)val;
-        _fbid = temp["id"].ToString();
-        _playerName = temp["name"].ToString();
+        System.Collections.Hashtable user = (System.Collections.Hashtable)val;
+        _fbid = user["id"].ToString();
+        _playerName = user["name"].ToString();
         sendData();
     }
 
